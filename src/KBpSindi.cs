@@ -45,8 +45,8 @@ namespace KBpSindiBD
 		#region FUNCIONES APPSERVER
 
 		/// <summary>
-		/// Sends a dataset delta to the server and returns its reply. A lost connection or a
-		/// timeout triggers one reconnect, a new login and a single retry.
+		/// Sends a dataset delta to the server and returns its reply. A lost connection triggers
+		/// one reconnect, a new login and a single retry; a timeout, the reconnect and login alone.
 		/// </summary>
 		public Object AS_ApplyUpdates(String ProviderName, Object Delta, Int32 MaxErrors, out Int32 ErrorCount, ref Object OwnerData)
 
@@ -103,23 +103,14 @@ namespace KBpSindiBD
 
 			}
 
-			catch (TimeoutException)
+			catch (TimeoutException e)
 
 			{
 
+				// The server may already have applied the delta, so it is not sent again.
 				InicializaServer();
 
-				Object data_out3;
-
-				data_out3 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
-				if (data_out3 == null)
-
-					return DBNull.Value;
-
-				else
-
-					return data_out3;
+				throw new COMException(e.GetType().FullName + Message);
 
 			}
 
@@ -906,8 +897,8 @@ namespace KBpSindiBD
 
 
         /// <summary>
-        /// Runs a SQL request. A lost connection or a timeout leads to one reconnect and a single
-        /// retry with the same input.
+        /// Runs a SQL request. A lost connection leads to one reconnect and a single retry with the
+        /// same input; a timeout, to the reconnect alone.
         /// </summary>
         public Int32 EjecutarSQL(Object pDataIN, out Object pDataOUT, out String pStError)
 
@@ -940,13 +931,11 @@ namespace KBpSindiBD
                 pDataOUT = temp;
                 return reg;
             }
-            catch (TimeoutException)
+            catch (TimeoutException e)
             {
+                // The server may already have run the SQL, so it is not sent again.
                 InicializaServer();
-                Object[] parametros = (Object[])pDataIN;
-                Int32 reg = com.EjecutarSQL(parametros, out temp, out pStError);
-                pDataOUT = temp;
-                return reg;
+                throw new COMException(e.GetType().FullName + "  " + Message);
             }
             catch (Exception e)
 

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
+using System.Threading;
 using KBpSindiBD;
 using Stubs;
 using Xunit;
@@ -54,10 +56,27 @@ public class AppServerTests : IDisposable
         host = AppServer.Open(Port);
     }
 
-    private static String Printed(Action call)
+    /// <summary>Stalls after each line the server prints, as a server that is slow to answer.</summary>
+    private class SlowConsole : StringWriter
+    {
+        public override void WriteLine(String value)
+        {
+            base.WriteLine(value);
+            Thread.Sleep(1000);
+        }
+    }
+
+    /// <summary>Gives the server's current channel a timeout shorter than a SlowConsole's stall.</summary>
+    private static void ShortTimeout(KBpSindi server)
+    {
+        FieldInfo com = typeof(KBpSindi).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance);
+        ((IContextChannel)com.GetValue(server)).OperationTimeout = TimeSpan.FromMilliseconds(250);
+    }
+
+    private static String Printed(Action call, StringWriter printed = null)
     {
         TextWriter console = Console.Out;
-        StringWriter printed = new StringWriter();
+        printed = printed ?? new StringWriter();
         Console.SetOut(printed);
         try { call(); } finally { Console.SetOut(console); }
         return printed.ToString();
@@ -182,8 +201,25 @@ public class AppServerTests : IDisposable
     {
         KBpSindi server = Login();
         RestartServer();
+        Object parameters = 5;
+        Object records = server.AS_GetRecords("dsp", -1, out count, 0, "select", ref parameters, ref ownerData);
+        Assert.Equal(new Object[] { "dsp", "select", 5 }, (Object[])records);
+    }
+
+    [Fact]
+    public void TimedOutUpdateIsNotSentAgain()
+    {
+        KBpSindi server = Login();
+        String printed = Printed(() =>
+        {
+            ShortTimeout(server);
+            Assert.Throws<COMException>(() => server.AS_ApplyUpdates("dsp", "x", 0, out count, ref ownerData));
+            ShortTimeout(server);
+            Assert.Throws<COMException>(() => server.EjecutarSQL(new Object[] { "update t" }, out output, out error));
+        }, new SlowConsole());
+        Assert.Single(printed.Split('\n'), line => line.StartsWith("AS_ApplyUpdates"));
+        Assert.Single(printed.Split('\n'), line => line.StartsWith("EjecutarSQL"));
         Assert.Equal(0, server.EjecutarSQL(new Object[] { "select 1" }, out output, out error));
-        Assert.Equal(new Object[] { "select 1" }, output);
     }
 
     [Fact]
