@@ -551,13 +551,13 @@ namespace KBpSindiBD
 
 			{
 
-				// Connection failures at login come back as a return of 0, with 0 as the output
-				// and the exception text as the error, rather than as a COM error.
+				// Connection failures at login come back as a return of 1, as a refused login does,
+				// with 0 as the output and the exception text as the error, rather than as a COM error.
 				p_data_out = 0;
 
 				p_txtError = e.Message;
 
-				return 0;
+				return 1;
 
 			}
 
@@ -569,7 +569,7 @@ namespace KBpSindiBD
 
 				p_txtError = e.Message;
 
-				return 0;
+				return 1;
 
 			}
 

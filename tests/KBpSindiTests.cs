@@ -90,10 +90,14 @@ public class AppServerTests : IDisposable
     }
 
     [Fact]
-    public void ProgramLoginRefusedWithoutPassword()
+    public void ProgramLoginRefusedWithoutPasswordOrConnection()
     {
-        Assert.Equal(1, Connect().ProgramLogin(new Object[] { "ana", "" }, out output, out error));
+        KBpSindi server = Connect();
+        Assert.Equal(1, server.ProgramLogin(new Object[] { "ana", "" }, out output, out error));
         Assert.Contains("refused", error);
+        RestartServer();
+        Assert.Equal(1, server.ProgramLogin(new Object[] { "ana", "clave" }, out output, out error));
+        Assert.NotEmpty(error);
     }
 
     [Fact]
