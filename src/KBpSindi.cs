@@ -1029,7 +1029,10 @@ namespace KBpSindiBD
             KactusDiscovery.ServiceWrapper<ServiceReference.IKBpSindiWCF> factory = new KactusDiscovery.ServiceWrapper<ServiceReference.IKBpSindiWCF>(valueA, valueB);
 
             // The contract requires a session, so a new channel also means a new server session.
-            // That is why InicializaServer logs in again right after this call.
+            // That is why InicializaServer logs in again right after this call. The previous
+            // channel and its session are dropped.
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = factory.Channel;
         }
 
