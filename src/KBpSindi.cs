@@ -110,7 +110,7 @@ namespace KBpSindiBD
 				// The server may already have applied the delta, so it is not sent again.
 				InicializaServer();
 
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 
 			}
 
@@ -293,7 +293,7 @@ namespace KBpSindiBD
 
 			{
 
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 
 			}
 
@@ -343,7 +343,7 @@ namespace KBpSindiBD
 
 			{
 
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 
 			}
 
@@ -393,7 +393,7 @@ namespace KBpSindiBD
 
 			{
 
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 
 			}
 
@@ -443,7 +443,7 @@ namespace KBpSindiBD
 
 			{
 
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 
 			}
 
@@ -495,7 +495,7 @@ namespace KBpSindiBD
 
 			{
 
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 			}
 
 			catch (Exception e)
@@ -632,7 +632,7 @@ namespace KBpSindiBD
 
 			{
 
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 
 			}
 
@@ -640,7 +640,7 @@ namespace KBpSindiBD
 
 			{
 
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 
 			}
 
@@ -677,7 +677,7 @@ namespace KBpSindiBD
 			catch (CommunicationException e)
 
 			{
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 
 			}
 
@@ -685,7 +685,7 @@ namespace KBpSindiBD
 
 			{
 
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 
 			}
 
@@ -723,7 +723,7 @@ namespace KBpSindiBD
 			catch (CommunicationException e)
 
 			{
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 
 			}
 
@@ -731,7 +731,7 @@ namespace KBpSindiBD
 
 			{
 
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 
 			}
 
@@ -776,7 +776,7 @@ namespace KBpSindiBD
 
 			{
 
-                throw new COMException(e.GetType().FullName  + "  " + Message);
+                throw new COMException(e.GetType().FullName  + "  " + InactivityMessage);
 
 			}
 
@@ -784,7 +784,7 @@ namespace KBpSindiBD
 
 			{
 
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 
 			}
 
@@ -826,7 +826,7 @@ namespace KBpSindiBD
 
 			{
 
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 
 			}
 
@@ -834,7 +834,7 @@ namespace KBpSindiBD
 
 			{
 
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 
 			}
 
@@ -873,7 +873,7 @@ namespace KBpSindiBD
 
 			{
 
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 
 			}
 
@@ -881,7 +881,7 @@ namespace KBpSindiBD
 
 			{
 
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 
 			}
 
@@ -935,7 +935,7 @@ namespace KBpSindiBD
             {
                 // The server may already have run the SQL, so it is not sent again.
                 InicializaServer();
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception e)
 
@@ -971,14 +971,14 @@ namespace KBpSindiBD
             catch (CommunicationException e)
             {
 
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 
             }
 
             catch (TimeoutException e)
             {
 
-                throw new COMException(e.GetType().FullName + "  " + Message);
+                throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 
             }
             catch (Exception e)
@@ -996,7 +996,7 @@ namespace KBpSindiBD
         /// Text shown for communication and timeout failures in the calls that do not retry, in
         /// place of the exception's own message.
         /// </summary>
-        private const String Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private const String InactivityMessage = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
 
 
