@@ -531,10 +531,8 @@ namespace KBpSindiBD
 				// reuses it as it stands.
 				g_data_in = p_data_in;
 
-				Object[] objTemp = (Object[])p_data_in;
-
 				Object[] temp;
-				int regreso = com.ProgramLogin(objTemp, out temp, out p_txtError);
+				int regreso = com.ProgramLogin((Object[])p_data_in, out temp, out p_txtError);
 				p_data_out = temp;
 				return regreso;
 			}
@@ -660,9 +658,7 @@ namespace KBpSindiBD
             try
 
             {
-                DateTime reg = com.BuscarFechaServidor();
-
-				return reg;
+                return com.BuscarFechaServidor();
 
 			}
 
@@ -756,9 +752,7 @@ namespace KBpSindiBD
 
 			{
 
-                Object[] parametros = (Object[])pArrPrograma;
-
-                com.BuscarPathProgramaArreglo(parametros, pStParams, pStTipUsua, pStCodUsua, out temp);
+                com.BuscarPathProgramaArreglo((Object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out temp);
 
 				pDataOUT = temp;
 
@@ -806,11 +800,7 @@ namespace KBpSindiBD
 			try
 
 			{
-                Object[] parametros = (Object[])pDataIN;
-
-                Int32 regreso = com.GenerarRMT(parametros);
-
-				return regreso;
+                return com.GenerarRMT((Object[])pDataIN);
 
 			}
 
@@ -856,8 +846,7 @@ namespace KBpSindiBD
             try
 
             {
-                Object[] parametros = (Object[])pDataIN;
-                com.AsignaEmpresa(parametros);
+                com.AsignaEmpresa((Object[])pDataIN);
 
 			}
 
@@ -907,8 +896,7 @@ namespace KBpSindiBD
 
             try
             {
-                Object[] parametros = (Object[])pDataIN;
-                Int32 regreso = com.EjecutarSQL(parametros, out temp, out pStError);
+                Int32 regreso = com.EjecutarSQL((Object[])pDataIN, out temp, out pStError);
                 pDataOUT = temp;
                 return regreso;
             }
@@ -923,11 +911,8 @@ namespace KBpSindiBD
             catch (CommunicationException)
             {
 
-                // The input is cast again here, because the variable from the try block is out of
-                // scope.
                 InicializaServer();
-                Object[] parametros = (Object[])pDataIN;
-                Int32 reg = com.EjecutarSQL(parametros, out temp, out pStError);
+                Int32 reg = com.EjecutarSQL((Object[])pDataIN, out temp, out pStError);
                 pDataOUT = temp;
                 return reg;
             }
