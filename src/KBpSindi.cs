@@ -149,7 +149,7 @@ namespace KBpSindiBD
 
             // An array is passed as it is; any other single value is wrapped in a one-element
             // array to fit the contract.
-            if ( Params is Object[] && !(Params is DBNull))
+            if ( Params is Object[])
 
                 parametros = (Object[])Params;
 
