@@ -8,12 +8,10 @@ namespace KactusDiscovery
     {
         public T Channel { get; private set; }
 
-        /// <param name="valueA">The application server's host name.</param>
-        /// <param name="valueB">The application server's port.</param>
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
             ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-                "net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name);
+                "net.tcp://" + host + ":" + port + "/" + typeof(T).Name);
             Stubs.KnownTypesBehavior.Apply(factory.Endpoint);
             Channel = factory.CreateChannel();
             ((IClientChannel)Channel).Open();
